@@ -115,8 +115,8 @@ namespace UnityEngine
                         if (overlaps ? overlapping.Add((a, b)) : overlapping.Remove((a, b)))
                         {
                             string message = overlaps ? "OnTriggerEnter" : "OnTriggerExit";
-                            a.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(behaviour => Send(behaviour, message, b));
-                            b.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(behaviour => Send(behaviour, message, a));
+                            Tell(a, message, b);
+                            Tell(b, message, a);
                         }
                     }
                 }
@@ -125,6 +125,11 @@ namespace UnityEngine
         }
 
         private static List<T> All<T>() => GameObject.all.SelectMany(gameObject => gameObject.components).OfType<T>().ToList();
+
+        private static void Tell(Collider self, string message, Collider other)
+        {
+            self.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(behaviour => Send(behaviour, message, other));
+        }
 
         private static void Send(MonoBehaviour behaviour, string message, params object[] arguments)
         {
