@@ -36,8 +36,8 @@ public class ClawMachine
         for (int i = 0; i < 3; i++)
         {
             float yaw = 120.0f * i;
-            this.pivots[i] = Make("ClawPivot" + (i + 1), this.claw, 0.0f, 0.0f, 0.0f);
-            this.pivots[i].transform.localPosition = Quaternion.Euler(0.0f, yaw, 0.0f) * new Vector3(0.0f, 0.0f, -0.3f);
+            Vector3 place = Quaternion.Euler(0.0f, yaw, 0.0f) * new Vector3(0.0f, 0.0f, -0.3f);
+            this.pivots[i] = Make("ClawPivot" + (i + 1), this.claw, place.x, place.y, place.z);
             this.pivots[i].transform.localRotation = Quaternion.Euler(84.1f, yaw, 0.0f);
             arms[i] = Make("Arm" + (i + 1), this.pivots[i], 0.0f, 0.0f, 0.5f);
             arms[i].AddComponent<ArmCollider>();
@@ -103,7 +103,8 @@ public class ClawMachine
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         float[] mouse = words.Skip(2).Select(word => float.Parse(word, CultureInfo.InvariantCulture)).Concat(new[] { 0.0f, 0.0f }).ToArray();
         Input.Set(words[0] == "-" ? new KeyCode[0] : words[0].Split('+').Select(Enum.Parse<KeyCode>), mouse[0], mouse[1]);
-        for (int frame = 0; frame < int.Parse(words[1]) && !Application.quitRequested; frame++)
+        int frames = int.Parse(words[1]);
+        for (int frame = 0; frame < frames && !Application.quitRequested; frame++)
         {
             PlayerLoop.RunFrame(0.02f);
         }

@@ -80,7 +80,8 @@ namespace UnityEngine
         private static Quaternion Turn(float x, float y, float z, float degrees)
         {
             float half = degrees * Mathf.Deg2Rad / 2.0f;
-            return new Quaternion(x * MathF.Sin(half), y * MathF.Sin(half), z * MathF.Sin(half), MathF.Cos(half));
+            float sin = MathF.Sin(half);
+            return new Quaternion(x * sin, y * sin, z * sin, MathF.Cos(half));
         }
 
         private static float Degrees(float radians) => (radians * Mathf.Rad2Deg % 360.0f + 360.0f) % 360.0f;
