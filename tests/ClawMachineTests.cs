@@ -38,11 +38,16 @@ public class ClawMachineTests
     }
 
     [Fact]
-    public void WalkMovesAlongTheFacingAndOppositeKeysCancel()
+    public void WalkMovesAlongTheFacingOppositeKeysCancelAndThePlayerFalls()
     {
         this.Play("- 1 45 0", "W 25");
         AssertNear(new Vector3(1.0f, 1.0f, -6.0f), this.machine.player.transform.position);
         this.Play("W+S 25");
+        AssertNear(new Vector3(1.0f, 1.0f, -6.0f), this.machine.player.transform.position);
+        this.machine.player.transform.position = new Vector3(1.0f, 3.0f, -6.0f);
+        this.Play("- 10");
+        Assert.Equal(2.78f, this.machine.player.transform.position.y, 2);
+        this.Play("- 50");
         AssertNear(new Vector3(1.0f, 1.0f, -6.0f), this.machine.player.transform.position);
     }
 

@@ -110,9 +110,19 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
+        internal float height = 2.0f;
+
+        public bool isGrounded { get; private set; }
+
         public void Move(Vector3 motion)
         {
-            this.transform.position += motion;
+            Vector3 position = this.transform.position + motion;
+            this.isGrounded = position.y <= this.height / 2;
+            if (this.isGrounded)
+            {
+                position.y = this.height / 2;
+            }
+            this.transform.position = position;
         }
     }
 

@@ -56,7 +56,13 @@ public class PlayerMove : MonoBehaviour
 
             moveDir = transform.right * xAmount + transform.forward * zAmount;
 
-            this.transform.GetComponent<CharacterController>().Move(moveDir * moveSpeed * Time.deltaTime);
+            if (this.transform.GetComponent<CharacterController>().isGrounded && this.velocity.y < 0)
+            {
+                this.velocity.y = 0;
+            }
+            this.velocity.y += this.gravity * Time.deltaTime;
+
+            this.transform.GetComponent<CharacterController>().Move((moveDir * moveSpeed + this.velocity) * Time.deltaTime);
         }
 
         if (Input.GetKeyDown(KeyCode.E))
