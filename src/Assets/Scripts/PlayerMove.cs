@@ -56,13 +56,14 @@ public class PlayerMove : MonoBehaviour
 
             moveDir = transform.right * xAmount + transform.forward * zAmount;
 
-            if (this.transform.GetComponent<CharacterController>().isGrounded && this.velocity.y < 0)
+            CharacterController controller = this.transform.GetComponent<CharacterController>();
+            if (controller.isGrounded && this.velocity.y < 0)
             {
                 this.velocity.y = 0;
             }
             this.velocity.y += this.gravity * Time.deltaTime;
 
-            this.transform.GetComponent<CharacterController>().Move((moveDir * moveSpeed + this.velocity) * Time.deltaTime);
+            controller.Move((moveDir * moveSpeed + this.velocity) * Time.deltaTime);
         }
 
         if (Input.GetKeyDown(KeyCode.E))
