@@ -190,8 +190,7 @@ public class ClawControlTest : MonoBehaviour
                     {
                         this.itemHeld = true;
                         this.heldItem.GetComponent<Rigidbody>().isKinematic = true;
-                        this.positionOffset = this.heldItem.transform.position;
-                        this.positionOffset = this.transform.position - this.positionOffset;
+                        this.positionOffset = this.transform.position - this.heldItem.transform.position;
                     }
                 }
                 else
